@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class RoleWeapon : Weapon
+{
+
+    protected override void Start()
+    {
+        base.Start();
+        
+
+    }
+
+    void Update()
+    {
+        base.Update();
+    }
+    
+}
