@@ -1,5 +1,5 @@
 /*
- * Keeps one sound player across scene loads and plays button and fight-start clips through a
+ * Keeps one sound player across scene loads and plays button, fight-start and bump clips through a
  * single effects source, so starting a clip cuts off whichever clip was playing.
  */
 using UnityEngine;
@@ -40,6 +40,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayBump()
     {
+        PlaySingle(bumpSound);
     }
 
     public void PlayButton()

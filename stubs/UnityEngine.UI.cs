@@ -33,7 +33,9 @@ namespace UnityEngine.UI
 
     public class Slider : MonoBehaviour
     {
-        public float value;
+        float current;
+        /// <summary>Kept between 0 and 1, as a slider with the default range keeps it.</summary>
+        public float value { get { return current; } set { current = Mathf.Clamp01(value); } }
     }
 
     public class Button : MonoBehaviour

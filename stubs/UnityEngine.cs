@@ -46,8 +46,9 @@ namespace UnityEngine
         /// <summary>The player releases a key; Input.GetKeyUp sees it in the next frame.</summary>
         public static void KeyUp(KeyCode key) { Input.up.Add(key); }
 
-        /// <summary>Runs one frame: Start, Update, due Invokes, tweens, triggers, destroys, a load.</summary>
-        public static void Step()
+        /// <summary>Runs one frame: Start, Update, due Invokes, tweens, triggers, destroys, a load.
+        /// True when it loaded a scene.</summary>
+        public static bool Step()
         {
             for (bool again = true; again;)
             {
@@ -67,6 +68,7 @@ namespace UnityEngine
             string next = UnityEngine.SceneManagement.SceneManager.pending;
             UnityEngine.SceneManagement.SceneManager.pending = null;
             if (next != null) Load(next);
+            return next != null;
         }
 
         internal static void Awaken(GameObject go)
@@ -185,7 +187,7 @@ namespace UnityEngine
                 if (pair.Key is Component)
                     for (Type t = pair.Key.GetType(); t != typeof(Object); t = t.BaseType)
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            if (!f.IsNotSerialized) f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
+                            if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
             Engine.loading--;
             copy.transform.parent = parent;
             if (place != null)
@@ -295,9 +297,10 @@ namespace UnityEngine
             return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
 
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName, object value = null)
         {
-            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList()) b.Call(methodName, value);
+            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
+                if (value == null) b.Call(methodName); else b.Call(methodName, value);
         }
     }
 
@@ -490,6 +493,7 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public static float Abs(float f) { return Math.Abs(f); }
+        public static float Clamp01(float value) { return Math.Clamp(value, 0f, 1f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
