@@ -22,9 +22,10 @@ public static class Program
         }
     }
 
-    /// <summary>Loads the first scene and runs its first frame.</summary>
+    /// <summary>Starts on an empty world: loads the first scene and runs its first frame.</summary>
     public static void Start()
     {
+        Engine.Reset();
         SceneManager.sceneBuilder = Scenes.Build;
         Engine.Load("HomeScene");
         Engine.Step();

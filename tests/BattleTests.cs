@@ -24,14 +24,14 @@ public class BattleTests : World
         return output;
     }
 
-    /// <summary>Parks every car in a row out of the way, stopped and unarmed, and the diamonds in a corner.</summary>
-    void ClearArena()
+    /// <summary>Parks every car in a row out of the way, stopped and unarmed unless told, and the diamonds in a corner.</summary>
+    void ClearArena(bool disarm = true)
     {
         foreach (Diamond d in Object.FindObjectsOfType<Diamond>()) d.transform.localPosition = new Vector3(-29, 29, 0);
         for (int i = 0; i < npcs.Count; i++)
         {
             Place(npcs[i], -27 + i * 2.4f, -25, 0);
-            npcs[i].CancelInvoke();
+            if (disarm) npcs[i].CancelInvoke();
         }
         Place(role, 0, 10, 0);
     }
@@ -86,6 +86,9 @@ public class BattleTests : World
         Assert.False(role.isCanBoost);
         Assert.InRange(role.boostImg.fillAmount, 0.01f, 0.9f);
         y = role.transform.localPosition.y;
+        Play("frames 1");
+        Assert.Equal(step, role.transform.localPosition.y - y, 4);
+        y = role.transform.localPosition.y;
         Play("Role OnMoveEnd", "frames 10");
         Assert.Equal(y, role.transform.localPosition.y);
         Play("frames 330");
@@ -98,13 +101,15 @@ public class BattleTests : World
     {
         StartBattle();
         Vector3[] before = npcs.Select(n => n.transform.localPosition).ToArray();
+        Play("frames 30");
+        Assert.All(npcs, n => Assert.NotEqual(before[npcs.IndexOf(n)], n.transform.localPosition));
+        ClearArena(disarm: false);
         var shooters = new HashSet<GameObject>();
         for (int frame = 0; frame < 60; frame++)
         {
             Play("frames 1");
             foreach (Bullet b in Object.FindObjectsOfType<Bullet>()) shooters.Add(b.carObj);
         }
-        Assert.All(npcs.Where(n => n.gameObject.activeSelf), n => Assert.NotEqual(before[npcs.IndexOf(n)], n.transform.localPosition));
         var armed = npcs.Where(n => n.gameObject.activeSelf && (n.carWeaponType == 2 || n.carWeaponType == 6)).Select(n => n.gameObject);
         Assert.Equal(armed.ToHashSet(), shooters.Where(s => s != role.gameObject).ToHashSet());
     }
@@ -118,9 +123,9 @@ public class BattleTests : World
         Play("frames 1");
         Assert.Equal(npcs[0].lifeCapacity - role.damageValue, npcs[0].lifeValue, 4);
         Assert.Equal(role.lifeCapacity, role.lifeValue);
-        string output = Play("frames 40");
+        string output = Play("frames 31");
         Assert.True(role.transform.localPosition.x < 0 && npcs[0].transform.localPosition.x > 1.5f);
-        Assert.Contains("sound: bump", output);
+        Assert.Contains("sound: bump", output + Play("frames 1"));
     }
 
     [Fact]
@@ -132,7 +137,8 @@ public class BattleTests : World
         Place(npcs[0], 3, 10, 0);
         Play("frames 60");
         Assert.True(npcs[0].lifeValue < npcs[0].lifeCapacity);
-        Assert.Equal(0, (npcs[0].lifeCapacity - npcs[0].lifeValue) % role.damageValue, 4);
+        float hits = (npcs[0].lifeCapacity - npcs[0].lifeValue) / role.damageValue;
+        Assert.Equal(System.Math.Round(hits), hits, 3);
 
         Place(npcs[1], 0, PrefsManager.boundY - 0.2f, 90);
         Play("frames 31");
@@ -185,6 +191,8 @@ public class BattleTests : World
         Assert.Equal(new[] { "24/25", "1" }, new[] { "Rank", "Kills" }.Select(Text));
         Assert.True(Shown("Revive") && Shown("CancelReviveButton") && !Shown("ContinueButton"));
         Play("frames 60");
+        ClearArena();
+        role.lifeValue = 0;
         Play("GameOverPanel reverseButtonClick");
         Assert.False(Shown("GameOverPanel"));
         Assert.True(role.gameObject.activeSelf);

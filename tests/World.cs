@@ -17,7 +17,6 @@ public abstract class World
     protected World()
     {
         System.Console.SetOut(output);
-        Engine.Reset();
         PlayerPrefs.DeleteAll();
     }
 
@@ -32,7 +31,6 @@ public abstract class World
     protected string Launch()
     {
         int from = output.GetStringBuilder().Length;
-        Engine.Reset();
         Program.Start();
         return output.ToString().Substring(from);
     }
