@@ -203,7 +203,6 @@ namespace UnityEngine
         {
             var go = new GameObject(source.name) { tag = source.tag, active = source.active };
             map[source] = go;
-            map[source.transform] = go.transform;
             foreach (Component c in source.components)
                 map[c] = c is Transform && c.GetType() == typeof(Transform) ? go.transform : go.AddComponent(c.GetType());
             foreach (Transform child in source.transform.children)
@@ -306,8 +305,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        [NonSerialized] internal GameObject gameObjectRef;
-        public GameObject gameObject { get { return gameObjectRef; } internal set { gameObjectRef = value; } }
+        [field: NonSerialized] public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
