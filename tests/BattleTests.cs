@@ -18,10 +18,15 @@ public class BattleTests : World
         PrefsManager.setIsAccept(true);
         Launch();
         string output = Play("Home startGame");
+        FindCars();
+        return output;
+    }
+
+    void FindCars()
+    {
         board = The<MainBoard>();
         role = board.roleObj.GetComponent<Role>();
         npcs = board.carNpcs.Select(c => c.GetComponent<CarNpc>()).ToList();
-        return output;
     }
 
     /// <summary>Parks every car in a row out of the way, stopped and unarmed unless told, and the diamonds in a corner.</summary>
@@ -228,9 +233,7 @@ public class BattleTests : World
         Assert.True(Shown("SelectCar"));
 
         Play("SelectCar back", "Home startGame");
-        board = The<MainBoard>();
-        role = board.roleObj.GetComponent<Role>();
-        npcs = board.carNpcs.Select(c => c.GetComponent<CarNpc>()).ToList();
+        FindCars();
         KillOneThenDie();
         Play("GameOverPanel cancelReverseClick");
         Assert.True(Shown("NoAdsPanel"));
