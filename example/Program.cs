@@ -64,9 +64,10 @@ public static class Program
     {
         GameObject go = Target(name);
         if (go == null) return;
-        if (Scenes.wiredButtons.TryGetValue(name + " " + method, out Button button) && button != null && !button.interactable)
+        if (Scenes.wiredButtons.TryGetValue(name + " " + method, out Button button) && button != null
+            && !(button.gameObject.activeInHierarchy && button.interactable))
         {
-            Console.WriteLine(button.name + " is not interactable");
+            Console.WriteLine(button.name + (button.gameObject.activeInHierarchy ? " is not interactable" : " is not shown"));
             return;
         }
         MethodInfo handler = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.gameObject == go)
@@ -108,10 +109,26 @@ public static class Program
     static void Show()
     {
         foreach (Component c in Object.FindObjectsOfType<Component>())
+            if (Describe(c) is string value) Console.WriteLine("  " + c.name + ": " + value);
+    }
+
+    /// <summary>What the screen shows of a control, an image or a sprite; null for what it doesn't.</summary>
+    static string Describe(Component c)
+    {
+        switch (c)
         {
-            string value = c is Text t ? t.text : c is Slider s ? s.value.ToString("0.00") : c is Scrollbar r ? r.value.ToString("0.00") : c is Toggle g ? g.isOn.ToString()
-                : c is Button b ? (b.interactable ? "button" : "button, not interactable") : c is InputField f ? f.text : null;
-            if (value != null) Console.WriteLine("  " + c.name + ": " + value);
+            case Text t: return t.text;
+            case Slider s: return s.value.ToString("0.00");
+            case Scrollbar r: return r.value.ToString("0.00");
+            case Toggle g: return g.isOn.ToString();
+            case Button b: return b.interactable ? "button" : "button, not interactable";
+            case InputField f: return f.text;
+            case Image i when i.sprite != null || i.fillAmount < 1:
+                return (i.sprite != null ? "image " + i.sprite.name : "image") + (i.fillAmount < 1 ? ", fill " + i.fillAmount.ToString("0.00") : "");
+            case SpriteRenderer p when p.sprite != null:
+                Vector3 at = p.transform.position;
+                return "sprite " + p.sprite.name + (p.tag == "Untagged" ? "" : ", tag " + p.tag) + ", at " + at.x.ToString("0.00") + "," + at.y.ToString("0.00");
+            default: return null;
         }
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    /// <summary>Buttons whose interactable state the game changes, by the "OBJECT METHOD" they press.</summary>
+    /// <summary>The scenes' buttons, by the "OBJECT METHOD" that a click calls.</summary>
     public static readonly Dictionary<string, Button> wiredButtons = new Dictionary<string, Button>();
 
     public static void Build(string sceneName)
@@ -41,8 +41,8 @@ public static class Scenes
         home.propObj = Obj("Prop", canvas, -300);
         home.stateObj = Obj("State", canvas, 300);
         home.coinNumText = Label("CoinNum", home.propObj);
-        home.noAdButton = ButtonObj("NoAdButton", home.propObj);
-        home.adButton = ButtonObj("AdButton", home.propObj);
+        home.noAdButton = ButtonObj("NoAdButton", home.propObj, "Home showNoAdsPanel");
+        home.adButton = ButtonObj("AdButton", home.propObj, "Home viewAd");
         home.victoryNum = Label("VictoryNum", home.stateObj);
         home.highKillNum = Label("HighKillNum", home.stateObj);
         home.totalKillNum = Label("TotalKillNum", home.stateObj);
@@ -64,8 +64,7 @@ public static class Scenes
         toggle2.onValueChanged.AddListener(policy.toggleButton2Click);
         policy.toggleButton1 = toggle1.gameObject;
         policy.toggleButton2 = toggle2.gameObject;
-        policy.okButton = ButtonObj("OkButton", home.GPDRPanel);
-        wiredButtons["GPDRPanel okClick"] = policy.okButton.GetComponent<Button>();
+        policy.okButton = ButtonObj("OkButton", home.GPDRPanel, "GPDRPanel okClick");
         home.noAdsPanel = NoAdsPanel(canvas);
         home.instructPanel = Obj("InstructPanel", canvas);
         home.instruct1 = Titled(Obj("Instruct1", home.instructPanel), "tutorial step 1");
@@ -90,23 +89,23 @@ public static class Scenes
         select.updateIconSpeed = Add<Image>("SpeedIcon", canvas);
         select.updateIconLife = Add<Image>("LifeIcon", canvas);
         select.updateIconWeight = Add<Image>("WeightIcon", canvas);
-        select.updateSpeedBtn = ButtonObj("UpdateSpeedButton", canvas);
-        select.updateLifeBtn = ButtonObj("UpdateLifeButton", canvas);
-        select.updateWeightBtn = ButtonObj("UpdateWeightButton", canvas);
+        select.updateSpeedBtn = ButtonObj("UpdateSpeedButton", canvas, "SelectCar updateSpeed");
+        select.updateLifeBtn = ButtonObj("UpdateLifeButton", canvas, "SelectCar updateLife");
+        select.updateWeightBtn = ButtonObj("UpdateWeightButton", canvas, "SelectCar updateWeight");
         select.speedNextLevelCostText = Label("SpeedCost", select.updateSpeedBtn);
         select.lifeNextLevelCostText = Label("LifeCost", select.updateLifeBtn);
         select.weightNextLevelCostText = Label("WeightCost", select.updateWeightBtn);
         select.updateButtonSprite = new Sprite("update");
         select.updateUnButtonSprite = new Sprite("update_locked");
-        select.unlockButton = ButtonObj("UnlockButton", canvas);
+        select.unlockButton = ButtonObj("UnlockButton", canvas, "SelectCar unlock");
         select.unlockCoinNumText = Label("UnlockCost", select.unlockButton);
-        select.viewAdButton = ButtonObj("ViewAdButton", canvas);
+        select.viewAdButton = ButtonObj("ViewAdButton", canvas, "SelectCar viewAd");
         select.watchAdNumText = Label("WatchAdNum", select.viewAdButton);
-        select.exclusiveCarButton = ButtonObj("ExclusiveCarButton", canvas);
-        select.weaponsButton = ButtonObj("WeaponsButton", canvas);
-        select.selectCarButton = ButtonObj("SelectCarButton", canvas);
-        select.preButton = ButtonObj("PreButton", canvas);
-        select.nextButton = ButtonObj("NextButton", canvas);
+        select.exclusiveCarButton = ButtonObj("ExclusiveCarButton", canvas, "SelectCar excutiveCar");
+        select.weaponsButton = ButtonObj("WeaponsButton", canvas, "SelectCar selectWeaponClick");
+        select.selectCarButton = ButtonObj("SelectCarButton", canvas, "SelectCar selectCarClick");
+        select.preButton = ButtonObj("PreButton", canvas, "SelectCar pre");
+        select.nextButton = ButtonObj("NextButton", canvas, "SelectCar next");
         select.noAdPanel = NoAdsPanel(canvas);
     }
 
@@ -121,9 +120,9 @@ public static class Scenes
         select.canvaObj = Obj("ScrollView", canvas);
         select.weaponObjs = Enumerable.Range(0, 8).Select(i => Add<Image>("Weapon" + i, select.canvaObj).gameObject).ToList();
         select.lockObjs = Enumerable.Range(1, 7).Select(i => Titled(Add<Image>("Lock" + i, select.weaponObjs[i]).gameObject, "weapon " + i + " locked")).ToList();
-        select.unlockButtonObj = ButtonObj("UnlockButton", canvas);
-        select.equipButtonObj = ButtonObj("EquipButton", canvas);
-        select.viewAdButton = ButtonObj("ViewAdButton", canvas);
+        select.unlockButtonObj = ButtonObj("UnlockButton", canvas, "SelectWeapon unlockWeapon");
+        select.equipButtonObj = ButtonObj("EquipButton", canvas, "SelectWeapon equip");
+        select.viewAdButton = ButtonObj("ViewAdButton", canvas, "SelectWeapon viewAd");
         select.watchAdNumText = Label("WatchAdNum", select.viewAdButton);
         SliderControl slider = Add<SliderControl>("SliderControl", canvas);
         slider.m_ScrollRect = select.canvaObj.AddComponent<ScrollRect>();
@@ -158,12 +157,12 @@ public static class Scenes
         over.killNumText = Label("Kills", over.gameObject);
         over.coinOverGetNumText = Label("Coins", over.gameObject);
         over.reverseObj = Obj("Revive", over.gameObject);
-        over.reverseAdButton = ButtonObj("ReviveAdButton", over.reverseObj);
+        over.reverseAdButton = ButtonObj("ReviveAdButton", over.reverseObj, "GameOverPanel reverseButtonClick");
         over.timeCountImage = Add<Image>("Countdown", over.reverseObj);
         over.doubleCoinObj = Obj("DoubleCoin", over.gameObject);
-        over.doubleAdButton = ButtonObj("DoubleAdButton", over.doubleCoinObj);
-        over.cancelReverseButton = ButtonObj("CancelReviveButton", over.gameObject);
-        over.goOnGameButton = ButtonObj("ContinueButton", over.gameObject);
+        over.doubleAdButton = ButtonObj("DoubleAdButton", over.doubleCoinObj, "GameOverPanel doubleButtonClick");
+        over.cancelReverseButton = ButtonObj("CancelReviveButton", over.gameObject, "GameOverPanel cancelReverseClick");
+        over.goOnGameButton = ButtonObj("ContinueButton", over.gameObject, "GameOverPanel continueGame");
         over.noAdPanel = NoAdsPanel(canvas);
         over.noAdPanel.SetActive(false);
 
@@ -222,11 +221,13 @@ public static class Scenes
         return go;
     }
 
-    static GameObject ButtonObj(string name, GameObject parent)
+    /// <summary>A button whose click calls the "OBJECT METHOD" that it is registered with.</summary>
+    static GameObject ButtonObj(string name, GameObject parent, string press)
     {
-        GameObject go = Add<Button>(name, parent).gameObject;
-        go.AddComponent<Image>();
-        return go;
+        Button button = Add<Button>(name, parent);
+        button.gameObject.AddComponent<Image>();
+        wiredButtons[press] = button;
+        return button.gameObject;
     }
 
     static GameObject Prefab<T>(string name) where T : Component
@@ -243,7 +244,12 @@ public static class Scenes
 
     static List<GameObject> WeaponImagePrefabs()
     {
-        return Enumerable.Range(0, 8).Select(i => Prefab<Image>("WeaponImage" + i)).ToList();
+        return Enumerable.Range(0, 8).Select(i =>
+        {
+            GameObject image = Prefab<Image>("WeaponImage" + i);
+            image.GetComponent<Image>().sprite = new Sprite("weapon" + i);
+            return image;
+        }).ToList();
     }
 
     /// <summary>A car's weapon: it sits in front of the car and hits what it touches.</summary>
@@ -259,7 +265,7 @@ public static class Scenes
     static GameObject BulletPrefab<T>(string name) where T : Bullet
     {
         GameObject bullet = Prefab<T>(name);
-        bullet.AddComponent<SpriteRenderer>();
+        bullet.AddComponent<SpriteRenderer>().sprite = new Sprite("bullet");
         bullet.AddComponent<CircleCollider2D>().size = new Vector2(0.3f, 0.3f);
         bullet.AddComponent<Rigidbody2D>();
         return bullet;

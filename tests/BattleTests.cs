@@ -226,6 +226,7 @@ public class BattleTests : World
         Assert.False(Shown("NoAdsPanel"));
         Play("GameOverPanel doubleButtonClick");
         Assert.Equal("240", Text("Coins"));
+        Assert.Contains("DoubleAdButton is not shown", Play("GameOverPanel doubleButtonClick"));
         Play("GameOverPanel continueGame");
         Assert.Equal(240, PrefsManager.getCoinsNum());
         Assert.Equal(5, PrefsManager.getHighKillNum());

@@ -203,6 +203,9 @@ public class MenuTests : World
         Assert.Equal("x 1", Text("WatchAdNum"));
         Play("SelectCar viewAd");
         Assert.True(PrefsManager.getUnlockByCarIndex(1) && !Shown("ViewAdButton"));
+        Assert.Contains("ViewAdButton is not shown", Play("SelectCar next", "SelectCar next", "SelectCar viewAd"));
+        Assert.False(PrefsManager.getUnlockByCarIndex(3));
+        Play("SelectCar pre", "SelectCar pre");
         Play("SelectCar selectCarClick");
         Assert.Equal(1, PrefsManager.getCurrentCarIndex());
         Assert.Equal("car1", GameObject.Find("CarImage").GetComponent<Image>().sprite.name);
@@ -227,10 +230,11 @@ public class MenuTests : World
         Assert.Equal("200", Text("CoinNum"));
         Play("SliderControl weapon_1_click", "SelectWeapon viewAd", "SelectWeapon viewAd");
         Assert.True(PrefsManager.getWeaponUnlockState(1));
-        Play("SliderControl weapon_3_click", "SelectWeapon unlockWeapon", "SelectWeapon equip");
+        Play("SliderControl weapon_3_click", "SelectWeapon unlockWeapon");
+        Assert.Contains("EquipButton is not shown", Play("SelectWeapon equip"));
         Assert.Equal(0, PrefsManager.getCurrentWeaponIndex());
-        Assert.True(Shown("SelectCar"));
-        Play("SelectCar selectWeaponClick", "SliderControl weapon_2_click", "SelectWeapon equip");
+        Play("SliderControl weapon_2_click", "SelectWeapon equip");
         Assert.Equal(2, PrefsManager.getCurrentWeaponIndex());
+        Assert.True(Shown("SelectCar"));
     }
 }
