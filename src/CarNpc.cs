@@ -76,7 +76,11 @@ public class CarNpc : CarModel
     {
         float dir_y = targetPos.y - transform.localPosition.y;
         float dir_x = targetPos.x - transform.localPosition.x;
-        float angle = Mathf.Atan2(dir_y, dir_x);
+        float angle = 57.29578f * Mathf.Atan2(dir_y, dir_x);
+        if (angle < 0)
+        {
+            angle += 360;
+        }
         if (Mathf.Abs(rot - angle) < 10)
         {
             boost();

@@ -117,6 +117,23 @@ public class BattleTests : World
         }
         var armed = npcs.Where(n => n.gameObject.activeSelf && (n.carWeaponType == 2 || n.carWeaponType == 6)).Select(n => n.gameObject);
         Assert.Equal(armed.ToHashSet(), shooters.Where(s => s != role.gameObject).ToHashSet());
+
+        // A ramming car that reaches its waypoint already heading (up, at 90 degrees) for the next
+        // one, the player, boosts. Its waypoints are random, so it tries until both are the player.
+        CarNpc rammer = npcs.First(n => n.carType == GameManager.CarType.CollisionType);
+        float step = 0;
+        for (int tries = 0; tries < 200 && step == 0; tries++)
+        {
+            ClearArena();
+            Place(rammer, 0, 0, 90);
+            Place(role, 0, 0.5f, 0);
+            do rammer.setNextGoalPlace(); while (Mathf.Abs(rammer.rotD - 90) > 0.01f);
+            Place(role, 0, 15, 0);
+            rammer.setStop(false);
+            Play("frames 1");
+            if (Mathf.Abs(rammer.rotD - 90) < 0.01f) step = rammer.transform.localPosition.y;
+        }
+        Assert.Equal(2.5f * PrefsManager.getSpeedValue(PrefsManager.getSpeedMinLevel(rammer.carTypeIndex)), step, 4);
     }
 
     [Fact]
