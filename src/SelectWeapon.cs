@@ -51,7 +51,7 @@ public class SelectWeapon : MonoBehaviour {
 		weaponDamages.Add (PrefsManager.damage_7);
 		weaponDamages.Add (PrefsManager.damage_8);
 
-		currentWeaponIndex = 0;
+		currentWeaponIndex = PrefsManager.getCurrentWeaponIndex ();
 		setCurrentWeaponIndex (currentWeaponIndex);
 
 		for (int i = 0; i < lockObjs.Count; i++) {

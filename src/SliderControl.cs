@@ -15,7 +15,7 @@ public class SliderControl : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        m_Scrollbar.value = PrefsManager.getCurrentWeaponIndex() * 2 / 14f;
+        m_Scrollbar.value = mTargetValue = PrefsManager.getCurrentWeaponIndex() * 2 / 14f;
         mNeedMove = true;
         mMoveSpeed = 0;
     }

@@ -236,5 +236,10 @@ public class MenuTests : World
         Play("SliderControl weapon_2_click", "SelectWeapon equip");
         Assert.Equal(2, PrefsManager.getCurrentWeaponIndex());
         Assert.True(Shown("SelectCar"));
+        Play("SelectCar selectWeaponClick", "frames 60");
+        Assert.Equal(4 / 14f, GameObject.Find("Scrollbar").GetComponent<Scrollbar>().value);
+        Assert.Equal("Machine Gun", Text("WeaponName"));
+        Play("SelectWeapon equip");
+        Assert.Equal(2, PrefsManager.getCurrentWeaponIndex());
     }
 }
