@@ -213,7 +213,7 @@ public class Home : MonoBehaviour {
     public void next3() {
         instruct3.SetActive(false);
         instructPanel.SetActive(false);
-        noAdsPanel.SetActive(true);
+        showNoAdsPanel();
     }
 
     public void updateCoinNumText() {
@@ -226,6 +226,7 @@ public class Home : MonoBehaviour {
         nickNameInput.text = PrefsManager.getYourNickName();
         nickNameInput.ActivateInputField();
         // Finishing the edit saves the name through setNickNameOk.
+        nickNameInput.onEndEdit.RemoveAllListeners();
         nickNameInput.onEndEdit.AddListener(delegate { setNickNameOk(); });
     }
 
