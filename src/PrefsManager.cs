@@ -651,11 +651,10 @@ public static class PrefsManager
     {
         if (isSubcripted())
         {
-            // Only the day of the month is compared, so the 1000-coin reward is paid whenever
-            // today's day number differs from the stored one: stored 31 and today 1 pays, stored 5
-            // and today 5 a month later does not. Nothing is paid or recorded while isSubcripted
-            // is false.
-            int day = DateTime.Now.Day;
+            // Days are counted from the calendar's start, so the 1000-coin reward is paid whenever
+            // today's day number differs from the stored one: once a day, a month later too.
+            // Nothing is paid or recorded while isSubcripted is false.
+            int day = (DateTime.Today - DateTime.MinValue).Days;
             if (day != getLoginDay())
             {
                 setLoginDay(day);
