@@ -85,7 +85,7 @@ public class GSdk : MonoBehaviour
     public void setAdsiteVisible(string adSiteStr, bool b)
     {
         int value = (b == true) ? 0 : 1;
-        jo.Call("changeSiteVisibility", adSiteStr, value);
+        jo?.Call("changeSiteVisibility", adSiteStr, value);
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ public class GSdk : MonoBehaviour
     public bool AdAvailable(string adSite, long reqTime)
     {
         D.d("<color=#4FF626>AdAvailable</color>--" + adSite);
-        bool adValue = jo.Call<bool>("adAvailable", adSite, reqTime);
+        bool adValue = jo != null && jo.Call<bool>("adAvailable", adSite, reqTime);
         return adValue;
     }
 
