@@ -151,6 +151,10 @@ public abstract class CarModel : MonoBehaviour
     public void updateLifeProgress(float value)
     {
         lifeValue += value;
+        if (lifeValue > lifeCapacity)
+        {
+            lifeValue = lifeCapacity;
+        }
         lifeSliderObj.GetComponent<LifeSlider>().setProgress(lifeValue / lifeCapacity);
     }
 
