@@ -129,8 +129,8 @@ public class MainBoard : MonoBehaviour {
         for (int i = 0; i < diamondNum; i++)
         {
             GameObject gObj =Instantiate(lifeDiamondFab, v3, Quaternion.identity);
-            float x = Random.Range(-2, 2);
-            float y = Random.Range(-2, 2);
+            float x = Random.Range(-2f, 2f);
+            float y = Random.Range(-2f, 2f);
             Vector3 v32 = new Vector3(v3.x + x, v3.y + y, v3.z);
             gObj.transform.DOLocalMove(v32, 0.3f).SetDelay(0.3f);
         }
