@@ -125,7 +125,7 @@ public abstract class CarModel : MonoBehaviour
                     rot += stepRot;
                 }
             }
-            float k = rot / 57.29578f;
+            float k = rot / Mathf.Rad2Deg;
             stepV3 = Vector3.zero;
             stepV3.x = Mathf.Cos(k);
             stepV3.y = Mathf.Sin(k);
@@ -175,8 +175,8 @@ public abstract class CarModel : MonoBehaviour
         transform.DOKill();
         whenCollision();
 
-        float xvalue = Mathf.Cos(rot / 57.29578f) * 1.3f / (collisionBackValue * collisionBackValue);
-        float yvalue = Mathf.Sin(rot / 57.29578f) * 1.3f / (collisionBackValue * collisionBackValue);
+        float xvalue = Mathf.Cos(rot / Mathf.Rad2Deg) * 1.3f / (collisionBackValue * collisionBackValue);
+        float yvalue = Mathf.Sin(rot / Mathf.Rad2Deg) * 1.3f / (collisionBackValue * collisionBackValue);
         Vector3 v3 = new Vector3(xvalue, yvalue, 0);
         transform.DOLocalMove(transform.localPosition - v3, 0.5f).SetEase(Ease.OutSine).onComplete = () =>
         {
@@ -200,7 +200,7 @@ public abstract class CarModel : MonoBehaviour
         }
         setStop(true);
         whenCollision();
-        _rot /= 57.29578f;
+        _rot /= Mathf.Rad2Deg;
 
         float xvalue = Mathf.Cos(_rot) * 1.3f / (collisionBackValue * collisionBackValue);
         float yvalue = Mathf.Sin(_rot) * 1.3f / (collisionBackValue * collisionBackValue);

@@ -76,7 +76,7 @@ public class CarNpc : CarModel
     {
         float dir_y = targetPos.y - transform.localPosition.y;
         float dir_x = targetPos.x - transform.localPosition.x;
-        float angle = 57.29578f * Mathf.Atan2(dir_y, dir_x);
+        float angle = Mathf.Rad2Deg * Mathf.Atan2(dir_y, dir_x);
         if (angle < 0)
         {
             angle += 360;
@@ -98,7 +98,7 @@ public class CarNpc : CarModel
 
         Vector3 delta = targetPos - transform.localPosition;
         float angle = Mathf.Atan2(delta.y, delta.x);
-        rotD = 57.29578f * angle;
+        rotD = Mathf.Rad2Deg * angle;
         if (rotD < 0)
         {
             rotD += 360;
@@ -147,8 +147,8 @@ public class CarNpc : CarModel
     }
     public override void shoot()
     {
-        float xV = Mathf.Cos(rot / 57.29578f);
-        float yV = Mathf.Sin(rot / 57.29578f);
+        float xV = Mathf.Cos(rot / Mathf.Rad2Deg);
+        float yV = Mathf.Sin(rot / Mathf.Rad2Deg);
         Vector3 fV = new Vector3(xV * 4, yV * 4, 0);
 
         GameObject bulletObj = Instantiate(bulletFab, transform.localPosition + fV / 5, Quaternion.identity, transform.parent);
@@ -165,8 +165,8 @@ public class CarNpc : CarModel
     public override void shoot1()
     {
 
-        float xV = Mathf.Cos(rot / 57.29578f);
-        float yV = Mathf.Sin(rot / 57.29578f);
+        float xV = Mathf.Cos(rot / Mathf.Rad2Deg);
+        float yV = Mathf.Sin(rot / Mathf.Rad2Deg);
         Vector3 fV = new Vector3(xV * 5, yV * 5, 0);
 
         GameObject bulletObj = Instantiate(bulletFab, transform.localPosition + fV / 5, Quaternion.identity, transform.parent);

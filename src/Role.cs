@@ -52,8 +52,8 @@ public class Role : CarModel
 
     public override void shoot()
     {
-        float sin = Mathf.Cos(rot / 57.2957814f);
-        float cos = Mathf.Sin(rot / 57.2957814f);
+        float sin = Mathf.Cos(rot / Mathf.Rad2Deg);
+        float cos = Mathf.Sin(rot / Mathf.Rad2Deg);
         Vector3 shootv = new Vector3(sin * 4, cos * 4, 0);
         GameObject bulletObj=Instantiate(bulletFab, transform.localPosition + shootv / 5, Quaternion.identity, transform.parent.transform);
         bulletObj.transform.rotation = Quaternion.AngleAxis(rot-90, new Vector3(0, 0, 1));
@@ -70,8 +70,8 @@ public class Role : CarModel
     public override void shoot1()
     {
 
-        float sin = Mathf.Cos(rot / 57.2957814f);
-        float cos = Mathf.Sin(rot / 57.2957814f);
+        float sin = Mathf.Cos(rot / Mathf.Rad2Deg);
+        float cos = Mathf.Sin(rot / Mathf.Rad2Deg);
         Vector3 shootv = new Vector3(sin * 5, cos * 5, 0);
         GameObject bulletObj = Instantiate(bulletFab, transform.localPosition + shootv / 5, Quaternion.identity, transform.parent.transform);
         bulletObj.transform.rotation = Quaternion.AngleAxis(rot - 90, new Vector3(0, 0, 1));
@@ -89,7 +89,7 @@ public class Role : CarModel
     public void OnMove(Vector2 v2)
     {
         float jiaodu = Mathf.Atan2(v2.y, v2.x);//返回弧度
-        rotD = 57.2957814f * jiaodu;
+        rotD = Mathf.Rad2Deg * jiaodu;
         if (rotD < 0)
         {
             rotD += 360;

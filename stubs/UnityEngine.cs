@@ -488,6 +488,7 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = (float)(180 / Math.PI);
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp01(float value) { return Math.Clamp(value, 0f, 1f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
