@@ -52,9 +52,9 @@ public class Role : CarModel
 
     public override void shoot()
     {
-        float sin = Mathf.Cos(rot / Mathf.Rad2Deg);
-        float cos = Mathf.Sin(rot / Mathf.Rad2Deg);
-        Vector3 shootv = new Vector3(sin * 4, cos * 4, 0);
+        float cos = Mathf.Cos(rot / Mathf.Rad2Deg);
+        float sin = Mathf.Sin(rot / Mathf.Rad2Deg);
+        Vector3 shootv = new Vector3(cos * 4, sin * 4, 0);
         GameObject bulletObj=Instantiate(bulletFab, transform.localPosition + shootv / 5, Quaternion.identity, transform.parent.transform);
         bulletObj.transform.rotation = Quaternion.AngleAxis(rot-90, new Vector3(0, 0, 1));
         bulletObj.GetComponent<Bullet>().carObj = gameObject;
@@ -70,9 +70,9 @@ public class Role : CarModel
     public override void shoot1()
     {
 
-        float sin = Mathf.Cos(rot / Mathf.Rad2Deg);
-        float cos = Mathf.Sin(rot / Mathf.Rad2Deg);
-        Vector3 shootv = new Vector3(sin * 5, cos * 5, 0);
+        float cos = Mathf.Cos(rot / Mathf.Rad2Deg);
+        float sin = Mathf.Sin(rot / Mathf.Rad2Deg);
+        Vector3 shootv = new Vector3(cos * 5, sin * 5, 0);
         GameObject bulletObj = Instantiate(bulletFab, transform.localPosition + shootv / 5, Quaternion.identity, transform.parent.transform);
         bulletObj.transform.rotation = Quaternion.AngleAxis(rot - 90, new Vector3(0, 0, 1));
         bulletObj.GetComponent<Bullet>().carObj = gameObject;
