@@ -105,20 +105,20 @@ public class SelectCar : MonoBehaviour {
 		weightLevelObjs = new List<GameObject> ();
 		for (int i = 0; i < 15; i++) {
 			Vector3 target = new Vector3 (50 + i * 15, 0, 0); 
-			GameObject obj = (GameObject)Instantiate (levelSegFab, target, Quaternion.identity, SpeedObj.transform);
+			GameObject obj = Instantiate (levelSegFab, target, Quaternion.identity, SpeedObj.transform);
 			obj.transform.localPosition = target;
 			speedLevelObjs.Add (obj);
 
-			GameObject obj2 = (GameObject)Instantiate (levelSegFab, target, Quaternion.identity, LifeObj.transform);
+			GameObject obj2 = Instantiate (levelSegFab, target, Quaternion.identity, LifeObj.transform);
 			obj2.transform.localPosition = target;
 			lifeLevelObjs.Add (obj2);
 
-			GameObject obj3 = (GameObject)Instantiate (levelSegFab, target, Quaternion.identity, WeightObj.transform);
+			GameObject obj3 = Instantiate (levelSegFab, target, Quaternion.identity, WeightObj.transform);
 			obj3.transform.localPosition = target;
 			weightLevelObjs.Add (obj3);
 		}
 
-		weaponObj = (GameObject)Instantiate(weaponImageFabs[PrefsManager.getCurrentWeaponIndex()],carImage.transform);
+		weaponObj = Instantiate(weaponImageFabs[PrefsManager.getCurrentWeaponIndex()],carImage.transform);
 
 		updateCarAllState ();
 		if (selectCarIndex == 0) {
