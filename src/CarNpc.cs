@@ -97,8 +97,7 @@ public class CarNpc : CarModel
     {
 
         Vector3 delta = targetPos - transform.localPosition;
-        float angle = Mathf.Atan2(delta.y, delta.x);
-        rotD = Mathf.Rad2Deg * angle;
+        rotD = Mathf.Rad2Deg * Mathf.Atan2(delta.y, delta.x);
         if (rotD < 0)
         {
             rotD += 360;

@@ -84,8 +84,7 @@ public class GSdk : MonoBehaviour
     /// <param name="b">控制 true 不可见， false可见</param>
     public void setAdsiteVisible(string adSiteStr, bool b)
     {
-        int value = (b == true) ? 0 : 1;
-        jo?.Call("changeSiteVisibility", adSiteStr, value);
+        jo?.Call("changeSiteVisibility", adSiteStr, b ? 0 : 1);
     }
 
     /// <summary>
@@ -94,8 +93,7 @@ public class GSdk : MonoBehaviour
     public bool AdAvailable(string adSite, long reqTime)
     {
         D.d("<color=#4FF626>AdAvailable</color>--" + adSite);
-        bool adValue = jo != null && jo.Call<bool>("adAvailable", adSite, reqTime);
-        return adValue;
+        return jo != null && jo.Call<bool>("adAvailable", adSite, reqTime);
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ public class MainBoard : MonoBehaviour {
         PrefsManager.diamondNum = 100;
         for (int j = 0; j < PrefsManager.diamondNum; j++)
         {
-            GameObject gObj = Instantiate(lifeDiamondFab);
+            Instantiate(lifeDiamondFab);
         }
         roleObj.transform.localPosition = getRandTargetPos()*0.5f;
 

@@ -581,8 +581,7 @@ public static class PrefsManager
     {
         // Acceptance is stored as 1 or -1, and getIsAccept treats a missing key like -1, so it
         // reads false until true has been saved.
-        var gate = isAccept ? 1 : -1;
-        PlayerPrefs.SetInt("isaccept", gate);
+        PlayerPrefs.SetInt("isaccept", isAccept ? 1 : -1);
     }
 
     public static bool getIsAccept()
@@ -640,8 +639,7 @@ public static class PrefsManager
         // zone, up to time; the cast drops fractions, and times before that start come out
         // negative.
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-        long t = (long)(time - startTime).TotalMilliseconds;
-        return t;
+        return (long)(time - startTime).TotalMilliseconds;
     }
     #endregion
 

@@ -88,8 +88,7 @@ public class Role : CarModel
 
     public void OnMove(Vector2 v2)
     {
-        float jiaodu = Mathf.Atan2(v2.y, v2.x);//返回弧度
-        rotD = Mathf.Rad2Deg * jiaodu;
+        rotD = Mathf.Rad2Deg * Mathf.Atan2(v2.y, v2.x);
         if (rotD < 0)
         {
             rotD += 360;
