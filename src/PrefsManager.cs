@@ -267,17 +267,17 @@ public static class PrefsManager
     {
         // Damage comes from this fixed table scaled down by ten: weapon 3 stores 15 and returns
         // 1.5, weapon 2 stores 5 and returns 0.5; indexes outside 0 to 7 throw.
-        List<int> speedLevels = new List<int>();
-        speedLevels.Add(10);
-        speedLevels.Add(20);
-        speedLevels.Add(5);
-        speedLevels.Add(15);
-        speedLevels.Add(40);
-        speedLevels.Add(20);
-        speedLevels.Add(40);
-        speedLevels.Add(20);
+        List<int> damageValues = new List<int>();
+        damageValues.Add(10);
+        damageValues.Add(20);
+        damageValues.Add(5);
+        damageValues.Add(15);
+        damageValues.Add(40);
+        damageValues.Add(20);
+        damageValues.Add(40);
+        damageValues.Add(20);
 
-        return speedLevels[weaponIndex]/10f;
+        return damageValues[weaponIndex]/10f;
     }
 
     #endregion
@@ -310,10 +310,10 @@ public static class PrefsManager
         // Chooses a random angle and a distance between 10 and boundX - 2 (28 with the default
         // bound), giving a point on a ring around the origin, away from both the centre and the
         // edge; an angle of π/2 at distance 10 gives about (0, 10, 0).
-        float randio = UnityEngine.Random.Range(0, 2 * Mathf.PI);
+        float angle = UnityEngine.Random.Range(0, 2 * Mathf.PI);
         float randValue = UnityEngine.Random.Range(10, boundX - 2);
-        float x = randValue * Mathf.Cos(randio);
-        float y = randValue * Mathf.Sin(randio);
+        float x = randValue * Mathf.Cos(angle);
+        float y = randValue * Mathf.Sin(angle);
         return new Vector3(x, y, 0);
     }
     #endregion
